@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 剑
+/// </summary>
+public class Sword : MonoBehaviour
+{
+}
