@@ -9,7 +9,7 @@ public class GameMain : MonoBehaviour
         EventCenter.Broadcast(EventType.FADE_SOUND_ONLOAD, true);
         GameMainData.needShowThing = false;//从一开始就禁用操作
 
-        if (GameMainData._gameStartType == GameStartType.NEW)
+        if (GameMainData._gameStartType == GameType.StartNewGame)
         {
             InitNewData();
         }

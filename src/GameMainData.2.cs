@@ -1,7 +1,7 @@
 /// <summary>
 /// 储存游戏状态
 /// </summary>
-public class GameMainData
+public partial class GameMainData
 {
     /// <summary>
     /// Statics that stay alive across scene loads and carry the start choice into the game scene.

@@ -4,9 +4,8 @@ using DragonBones;
 /// <summary>
 /// Static fields keep their values across scene loads for the whole session.
 /// </summary>
-public class GameMainData
+public partial class GameMainData
 {
-    public static GameType _gameStartType; //记录开始游戏类型
     public static bool isGetNecklace = false;       //记录主角是否获得项链
     public static int curLightedTorchCount = 0;    //记录已经点亮的火炬个数
     public static string  curLightIndexs = string.Empty;//记录最后三盏灯的光源索引，追加方式
@@ -18,6 +17,5 @@ public class GameMainData
     public static float lastSavedLightRadius = 0f;  //记录场景超出光圈形成过渡效果
     public static bool areadyShowedFirstBubble = false;//记录是否已显示过第一个气泡
 
-    public static string curReadedArchiveName;      //记录载入的存档名称
     public static bool heroDead = false;
 }

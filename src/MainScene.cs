@@ -44,7 +44,7 @@ public class MainScene : MonoBehaviour
 
         // A new game plays the walk-in from StartPoint with the torch prop visible. A loaded game
         // restores position and facing and goes straight to idle with the torch.
-        if (GameMainData._gameStartType == GameStartType.NewGame)
+        if (GameMainData._gameStartType == GameType.StartNewGame)
         {
             Hero.Instance.transform.position = StartPoint.position;
             Camera.main.orthographicSize = camreStartSize;
@@ -81,7 +81,7 @@ public class MainScene : MonoBehaviour
             init = true;
         }
 
-        if (GameMainData._gameStartType == GameStartType.NewGame)
+        if (GameMainData._gameStartType == GameType.StartNewGame)
         {
             if (startAnim)
             {

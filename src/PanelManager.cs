@@ -226,15 +226,3 @@ public class PanelManager : BaseManager<PanelManager>
     }
 }
 
-//页面名的类型
-public enum PanelName { 
-    HeroCtrlPanel,
-    OptionPanel,
-    SettingsPanel,
-    DialogPanel,
-    CloudPanel,
-    ShowMsgPanel,
-    CollectPanel,
-    MapPanel,
-    InfomaticoPanel,
-}

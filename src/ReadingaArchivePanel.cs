@@ -44,6 +44,7 @@ public class ReadingaArchivePanel : PanelBase
             if(startpanel==null)
             {
                 BaseManager<LoadingScript>.Instance.LoadScene(1);
+                BaseManager<LoadingScript>.Instance.canLoad = true;
             }
             else
             {
@@ -53,6 +54,7 @@ public class ReadingaArchivePanel : PanelBase
                     .OnComplete(() =>
                     {
                         BaseManager<LoadingScript>.Instance.LoadScene(1);
+                        BaseManager<LoadingScript>.Instance.canLoad = true;
                     });
             }          
         });

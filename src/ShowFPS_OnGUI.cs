@@ -27,4 +27,9 @@ public class ShowFPS_OnGUI : MonoBehaviour
             m_FrameCount = 0;
         }
     }
+
+    void OnGUI()
+    {
+        GUILayout.Label("FPS: " + m_FPS.ToString("F1"));
+    }
 }

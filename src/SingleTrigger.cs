@@ -8,7 +8,7 @@ public class SingleTrigger : MonoBehaviour
     {
         switch (triggerType)
         {
-            case SingleTriggerType.EndNotice:
+            case SingleTriggerType.END:
                 {
                     if (collision.tag == TagManager.PLAYER)
                     {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class TimeManager : MonoBehaviour
@@ -16,8 +17,29 @@ public class TimeManager : MonoBehaviour
         }
     }
 
+    private List<Timer> timers = new List<Timer>();
+
+    /// <summary>
+    /// Calls endAction once, after second seconds of game time.
+    /// </summary>
     public void StartTimer(float second, System.Action endAction)
     {
+        Timer timer = null;
+        timer = new Timer(second, () =>
+        {
+            timers.Remove(timer);
+            endAction();
+        });
+        timers.Add(timer);
+        timer.Start();
+    }
+
+    void Update()
+    {
+        foreach (Timer timer in timers.ToArray())
+        {
+            timer.Update(Time.deltaTime);
+        }
     }
 }
 
