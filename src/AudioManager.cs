@@ -120,11 +120,10 @@ public class AudioManager : MonoBehaviour
 	/// <param name="isBigger">是否是变大的情况</param>
 	void ChangeSoundOnLoad(bool isBigger)//传true代表变大，传false代表变小
 	{
-		// The tween target is the absolute volume 1 or 0, not musicVolume, and runs over
-		// volumeChangeTime seconds.
+		// Fades up to the player's musicVolume, or down to 0, over volumeChangeTime seconds.
 		if (isBigger)
 		{
-			bgmAS.DOFade(1, volumeChangeTime);
+			bgmAS.DOFade(musicVolume, volumeChangeTime);
 		}
         else
 		{

@@ -42,8 +42,10 @@ namespace StandIn
         /// <summary>Drops every object, scene, resource and timer, as a fresh start of the program.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
-                if (go.transform.parent == null) DestroyNow(go);
+            // what the scripts make while they are destroyed goes too
+            for (int pass = 0; pass < 10 && objects.Count > 0; pass++)
+                foreach (GameObject go in objects.ToArray())
+                    if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear(); contacts.Clear();
             resources.Clear(); scenes.Clear(); loading.Clear(); Errors.Clear(); GuiLabels.Clear(); Played.Clear();
             sceneToLoad = null; ActiveScene = null; fixedTime = 0;

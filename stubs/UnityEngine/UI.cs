@@ -44,11 +44,15 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Set up in the scene: of the toggles in a group, turning one on turns the others off.</summary>
+    public class ToggleGroup : Behaviour { }
+
     public class Toggle : Selectable, IPointerClickHandler
     {
         [System.Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
         bool _isOn;
+        public ToggleGroup group;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
 
         /// <summary>A change of value calls onValueChanged.</summary>
@@ -59,13 +63,17 @@ namespace UnityEngine.UI
             {
                 if (_isOn == value) return;
                 _isOn = value;
+                if (value && group != null)
+                    foreach (Toggle other in group.GetComponentsInChildren<Toggle>(true))
+                        if (other != this && other.group == group) other.isOn = false;
                 onValueChanged.Invoke(value);
             }
         }
 
+        /// <summary>A click switches it; in a group, a click on the one that is on keeps it on.</summary>
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable) isOn = !isOn;
+            if (interactable) isOn = !isOn || group != null;
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using StandIn;
 using UnityEngine;
@@ -49,9 +50,19 @@ public abstract class GameTest : IDisposable
         Host.Step();
     }
 
-    /// <summary>A new game past its walk-in: the hero holds the fire and the controls are on.</summary>
+    /// <summary>The title once its logo has faded in, and a tap on one of its buttons.</summary>
+    protected static void TapOnTitle(string button)
+    {
+        Load("Start");
+        Host.Run(1.2f);
+        Host.Tap(GameObject.Find(button));
+    }
+
+    /// <summary>A new game past its walk-in: the hero holds the fire and the controls are on. The
+    /// title scene comes first, as it brings the AudioManager that is kept across scene loads.</summary>
     protected static Hero NewGame()
     {
+        Load("Start");
         Load("Main");
         RunUntil(() => Hero.Instance.CanMove, 10);
         return Hero.Instance;
@@ -66,6 +77,19 @@ public abstract class GameTest : IDisposable
     protected static T Find<T>(string path) => GameObject.Find(path).GetComponent<T>();
 
     protected static string State => AnimFSM.Instance.currentState.GetType().Name;
+    protected static Collider2D Body => Hero.Instance.GetComponent<Collider2D>();
+    protected static HeroCtrlPanel Ctrl => Find<HeroCtrlPanel>("Canvas/HeroCtrlPanel");
+    protected static GameObject Btn(string name) => GameObject.Find("Canvas/HeroCtrlPanel/" + name);
+    protected static int Plays(string clip) => Host.Played.Count(p => p.clip != null && p.clip.name == clip);
+
+    /// <summary>Thorns as a room holds them: a "Damage" trigger.</summary>
+    protected static Collider2D Thorns()
+    {
+        GameObject thorns = Scenes.Node("Thorns", null, typeof(BoxCollider2D), typeof(Thorns));
+        thorns.tag = "Damage";
+        thorns.GetComponent<Collider2D>().isTrigger = true;
+        return thorns.GetComponent<Collider2D>();
+    }
 
     protected static BaseRoom Room(string name)
     {

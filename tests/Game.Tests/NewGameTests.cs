@@ -9,9 +9,7 @@ public class NewGameTests : GameTest
     [Fact]
     public void StartWalksInTakesTheFireAndShowsTheControls()
     {
-        Load("Start");
-        Host.Run(1.2f);
-        Host.Tap(GameObject.Find("StartGameBtn"));
+        TapOnTitle("StartGameBtn");
         Host.Run(1.2f);
         Assert.Equal("Main", Host.ActiveScene);
         Assert.NotNull(GameObject.Find("[RoomManager]/room1(Clone)"));
