@@ -410,7 +410,9 @@ namespace StandIn
         /// the stand-in's own components copy their whole state.</summary>
         static bool Serialized(FieldInfo f)
         {
+#pragma warning disable SYSLIB0050 // [NonSerialized] is how the stand-in marks its runtime state
             if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
+#pragma warning restore SYSLIB0050
             return f.DeclaringType.Assembly == typeof(Host).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField));
         }
 
