@@ -166,6 +166,13 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void Awake()
     {
+        // 已有一个管理器时，新来的销毁自己
+        if (_instance != null && _instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        _instance = this;
         DontDestroyOnLoad(gameObject);
 
         //设置进来时的背景音乐开关在配置

@@ -24,6 +24,7 @@ public class GameMain : MonoBehaviour
         // A new game clears the item lists and resets torch and light data before room1 is loaded.
         ArchiveManager.ClearAllList();
 
+        GameMainData.isGetNecklace = false;
         GameMainData.curLightedTorchCount = 0;
         GameMainData.curLightIndexs = string.Empty;
         GameMainData.roomLightState = 1;
@@ -37,10 +38,13 @@ public class GameMain : MonoBehaviour
     /// </summary>
     private void InitLoadedData()
     {
+        // 清掉上次存档之后房间写下的状态，只留存档里的
+        RoomConfig.ClearMyDict();
         //刷新自定义存档
         BaseManager<GameDataManager>.Instance.Load();
 
         //重置当前物品信息
+        GameMainData.isGetNecklace = false;
         ArchiveManager.InitLoaded(BaseManager<GameDataManager>.Instance.gameData.JewelData, ThingManager.MySaveType.重要物品);
         ArchiveManager.InitLoaded(BaseManager<GameDataManager>.Instance.gameData.ThingsStoryData, ThingManager.MySaveType.剧情);
         ArchiveManager.InitLoaded(BaseManager<GameDataManager>.Instance.gameData.PictureData, ThingManager.MySaveType.壁画);

@@ -138,7 +138,7 @@ public class Hero : MonoBehaviour
 
         if (inputCtrller.Jump)
         {
-            if (CanJump && grounded && !onceAddForce)
+            if (CanJump && grounded && !onceAddForce && !IsFaceBox)
             {
                 onceAddForce = true;
                 grounded = false;
@@ -216,6 +216,7 @@ public class Hero : MonoBehaviour
         Hp = Mathf.Clamp(Hp - damage, 0, HpUpLimit);
         if (Hp == 0)
         {
+            recoveryTimer.Stop();
             EventCenter.Broadcast(EventType.HERO_DEAD);
             EventCenter.Broadcast(EventType.AUDIO_GAME_OVER);
         }

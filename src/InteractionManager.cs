@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 交互管理器（挂在主角上）：进入、停留、离开可交互物体（火炬），按交互键时点火；
-/// 靠近可烧的藤蔓时显示火苗气泡
+/// 第一处藤蔓烧掉之前，靠近可烧的藤蔓时显示火苗气泡
 /// </summary>
 public class InteractionManager : MonoBehaviour
 {
@@ -42,7 +42,7 @@ public class InteractionManager : MonoBehaviour
             interactive.Interact(this);
         }
         BaseVines vines = collision.GetComponent<BaseVines>();
-        if (vines != null && !vines.IsBurning)
+        if (vines != null && !vines.IsBurning && !GameMainData.areadyShowedFirstBubble)
         {
             EventCenter.Broadcast(EventType.BUBBLE_DISPLAY_FIRE);
         }
@@ -72,7 +72,7 @@ public class InteractionManager : MonoBehaviour
             interactive.NonInteract(this);
         }
         BaseVines vines = collision.GetComponent<BaseVines>();
-        if (vines != null && !vines.IsBurning)
+        if (vines != null && !vines.IsBurning && !GameMainData.areadyShowedFirstBubble)
         {
             EventCenter.Broadcast(EventType.BUBBLE_HIDE);
         }

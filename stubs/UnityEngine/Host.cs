@@ -125,6 +125,9 @@ namespace StandIn
 
         internal static void Deactivate(GameObject go)
         {
+            // its colliders stop touching at once, with the Exit messages
+            foreach (var (a, b) in contacts.ToArray())
+                if (a.gameObject == go || b.gameObject == go) Untouch(a, b);
             foreach (Component c in go.components.ToArray())
                 if (c is Behaviour b && b.enableCalled) { b.enableCalled = false; Send(b, "OnDisable"); }
             foreach (Coroutine co in coroutines) if (co.owner.gameObject == go) co.done = true;
@@ -169,6 +172,9 @@ namespace StandIn
                 if (b.started && b.enableCalled && !b.destroyed) Send(b, message);
         }
 
+        /// <summary>An object destroyed before its first frame gets no Start.</summary>
+        static bool Doomed(Behaviour b) => toDestroy.Contains(b) || toDestroy.Contains(b.gameObject);
+
         static void RunStarts()
         {
             bool any = true;
@@ -176,7 +182,7 @@ namespace StandIn
             {
                 any = false;
                 foreach (Behaviour b in behaviours.ToArray())
-                    if (!b.started && b.enableCalled && !b.destroyed) { b.started = true; any = true; Send(b, "Start"); }
+                    if (!b.started && b.enableCalled && !b.destroyed && !Doomed(b)) { b.started = true; any = true; Send(b, "Start"); }
             }
         }
 

@@ -37,10 +37,17 @@ public class AudioTests : GameTest
 
         // back to the title: the kept AudioManager plays the start music
         RunUntil(() => GameObject.Find("BackMainGameBtn") != null, 3);
+        int tracks = Plays("startBGM");
         Host.Tap(GameObject.Find("BackMainGameBtn"));
         Host.Run(0.5f);
         Assert.Equal("Start", Host.ActiveScene);
         Assert.True(bgm.isPlaying);
         Assert.Equal("startBGM", bgm.clip.name);
+        Assert.Equal(tracks + 1, Plays("startBGM"));    // the title's own AudioManager gives way
+
+        Host.Run(1);
+        int clicks = Plays("buttonClick");
+        Host.Tap(GameObject.Find("StartGameBtn"));
+        Assert.Equal(clicks + 1, Plays("buttonClick"));
     }
 }

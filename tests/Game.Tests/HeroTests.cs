@@ -150,6 +150,9 @@ public class HeroTests : GameTest
         Assert.Null(GameObject.Find("GameOverPanel(Clone)"));
         RunUntil(() => GameObject.Find("Canvas/PanelManager/GameOverPanel(Clone)") != null, 1.5f);
         Assert.True(GameMainData.heroDead);
+        Host.Run(5);                    // no recovery after death, so the thorns hurt no more
+        Assert.Equal(0, hero.Hp);
+        Assert.Equal(1, Plays("gameOver"));
     }
 
     [Fact]
@@ -167,6 +170,11 @@ public class HeroTests : GameTest
         Assert.True(hero.IsFaceBox);
         Assert.Equal("Push", State);
         Assert.Equal(1.5f, hero.RigidBody.velocity.x, 3);
+        Host.Hold(Btn("JumpBtn"));      // no jump while pushing
+        Host.Run(0.1f);
+        Host.Release(Btn("JumpBtn"));
+        Assert.Equal("Push", State);
+        Assert.Equal(0, Y, 3);
 
         Host.Release(right);            // stopping
         Host.Run(0.1f);
@@ -241,6 +249,12 @@ public class HeroTests : GameTest
         Assert.True(GameMainData.areadyShowedFirstBubble);
         Assert.False(bubble.activeSelf);
         Assert.Equal(1, ctrl.aBtn.transform.localScale.x, 3);
+        Collider2D moreVines = ((Room5)Room("room5")).Vines1.GetComponent<Collider2D>();
+        Host.Touch(Body, moreVines);    // no hint at later vines: A stays to burn them
+        Host.Step();
+        Assert.True(ctrl.aBtn.gameObject.activeSelf);
+        Assert.False(ctrl.fBtn.gameObject.activeSelf);
+        Host.Untouch(Body, moreVines);
 
         Room3 room = (Room3)Room("room3");
         Collider2D torch = room.Torch.GetComponent<Collider2D>();

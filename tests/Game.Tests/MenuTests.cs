@@ -238,5 +238,11 @@ public class MenuTests : GameTest
         Assert.False(Panel("CollectNoticePanel").activeSelf);
         Assert.True(Shown("CollectPanel(Clone)/PanelGroup/ThingPanel"));
         Assert.False(Shown("CollectPanel(Clone)/PanelGroup/PicturePanel"));
+
+        NewGame();                      // a new game has no necklace
+        Press(PauseBtn);
+        Press("OptionPanel(Clone)/CollectBtn");
+        Press("CollectPanel(Clone)/ToggleGroup/ThingToggle");
+        Assert.False(Shown("CollectPanel(Clone)/PanelGroup/ThingPanel"));
     }
 }

@@ -96,6 +96,16 @@ public class TitleAndArchiveTests : GameTest
     {
         Hero hero = NewGame();
         Room("room2").OnUpdatePos("room2", new Vector3(2, 0, 0));
+        Transform chest = Room("room3").transform.Find("Chest");   // opened after the save
+        chest.position = hero.transform.position + Vector3.right;
+        Host.Touch(hero.GetComponent<Collider2D>(), chest.GetComponent<Collider2D>());
+        Host.Step();
+        Host.Tap(GameObject.Find("Canvas/HeroCtrlPanel/XBtn"));
+        RunUntil(() => Time.timeScale == 0, 4);       // its notice, then the collect panel
+        Host.Tap(GameObject.Find("CollectNoticePanel(Clone)"));
+        RunUntil(() => GameObject.Find("CollectPanel(Clone)/CloseBtn"), 2);
+        Host.Tap(GameObject.Find("CollectPanel(Clone)/CloseBtn"));
+        Assert.True(GameMainData.isGetNecklace);
         hero.Damage(hero.HpUpLimit);
         GameObject panel = null;
         RunUntil(() => (panel = GameObject.Find("GameOverPanel(Clone)")) != null, 2);
@@ -113,6 +123,8 @@ public class TitleAndArchiveTests : GameTest
         Assert.NotNull(GameObject.Find("[RoomManager]/room2(Clone)"));
         Assert.Equal(2, Hero.Instance.transform.position.x, 3);
         Assert.True(Hero.Instance.CanMove);
+        Assert.False(RoomConfig.GetConfig("room3")["Chest"]);      // closed again, necklace not owned
+        Assert.False(GameMainData.isGetNecklace);
 
         Hero.Instance.Damage(Hero.Instance.HpUpLimit);
         RunUntil(() => GameObject.Find("GameOverPanel(Clone)/BackMainGameBtn"), 3);

@@ -264,6 +264,7 @@ public class WorldTests : GameTest
         RunUntil(() => bat.transform.position.y - hero.transform.position.y < 1, 2);
         Assert.True(Plays("batWakeUp") > 0);
         Swing(Col(bat));
+        Host.Touch(Body, Col(bat));     // dies touching the hero
         Assert.True(hero.hitPar.gameObject.activeSelf);
         Assert.Equal("dead", Clip(bat));
         RunUntil(() => !room.Bat1, 1);
