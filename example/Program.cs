@@ -4,6 +4,8 @@
 //   tap NAME      press the named button and lift the finger a tenth of a second later
 //   hold NAME     press the named button and keep the finger on it (enter, down)
 //   release NAME  lift the finger from it (up, click, exit)
+//   touch NAME    the hero goes to the named object and touches it (enters a room, stands by a torch)
+//   leave NAME    the hero stops touching it
 //   wait SECONDS  let the game run that long, at 60 frames a second
 //   quit          stop; so does the end of input
 // After each line it prints the scene, the open panels, and the hero's position, state and Hp.
@@ -41,13 +43,18 @@ static class Program
             return null;
         }
         GameObject target = GameObject.Find(arg);
-        if (target == null && verb is "tap" or "hold" or "release") return "no active object named " + arg;
+        if (target == null && verb is "tap" or "hold" or "release" or "touch" or "leave") return "no active object named " + arg;
+        var contacts = UnityEngine.Object.FindObjectOfType<HeroContacts>();
+        Collider2D collider = target?.GetComponent<Collider2D>();
+        if (verb is "touch" or "leave" && (collider == null || contacts == null)) return "the hero cannot touch " + arg;
         switch (verb)
         {
             case "tap": Host.Hold(target); Host.Run(0.1f); Host.Release(target); break;
             case "hold": Host.Hold(target); break;
             case "release": Host.Release(target); break;
-            default: return "unknown line: tap, hold or release NAME; wait SECONDS; quit";
+            case "touch": contacts.Reach(collider); break;
+            case "leave": contacts.Leave(collider); break;
+            default: return "unknown line: tap, hold, release, touch or leave NAME; wait SECONDS; quit";
         }
         Host.Step();
         return null;

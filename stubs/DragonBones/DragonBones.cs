@@ -10,7 +10,7 @@ namespace DragonBones
 {
     public delegate void ListenerDelegate<T>(string type, T eventObject);
 
-    public enum AnimationFadeOutMode { None, SameLayer, SameGroup, SameLayerAndGroup, All, Single }
+    public enum AnimationFadeOutMode { SameLayerAndGroup }
 
     public class EventObject
     {

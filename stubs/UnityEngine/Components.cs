@@ -56,10 +56,7 @@ namespace UnityEngine
         public Vector2 size = Vector2.one;
     }
 
-    public class CapsuleCollider2D : Collider2D
-    {
-        public Vector2 size = Vector2.one;
-    }
+    public class CapsuleCollider2D : Collider2D { }
 
     public class Collision2D
     {
@@ -72,7 +69,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public class Camera : Behaviour
@@ -154,7 +150,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class MeshRenderer : Renderer { }
@@ -178,7 +173,6 @@ namespace UnityEngine
         public bool isPlaying => playing && (loop || Time.time - startTime < duration);
         public bool isStopped => !isPlaying;
         public void Play() { playing = true; startTime = Time.time; }
-        public void Stop() => playing = false;
     }
 
     public struct AnimatorStateInfo

@@ -61,7 +61,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -73,7 +72,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !destroyed && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         internal void Attach(Component c)
         {
@@ -150,10 +148,8 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public bool CompareTag(string t) => gameObject.tag == t;
     }
 
     public class Behaviour : Component
@@ -171,7 +167,6 @@ namespace UnityEngine
                 if (awoken && gameObject.activeInHierarchy) Host.EnabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled => enabledFlag && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -183,8 +178,6 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Host.StopCoroutine(this, routine?.root);
-        public void StopAllCoroutines() => Host.StopCoroutine(this, null);
     }
 
     public class YieldInstruction { }

@@ -33,19 +33,18 @@ public class TitleAndArchiveTests : GameTest
         ArchiveManager.SetThing(SaveType.剧情, 1);
         ArchiveManager.SetThing(SaveType.壁画, 2);
         ArchiveManager.ClearAllList();
-        saves.gameData.UpdatePlayerData(new Vector4(3, 0, 0, -1), "room5");
+        saves.gameData.UpdatePlayerData(new Vector4(3, -6.45f, 0, -1), "room5");   // at the rooms' height
         saves.gameData.curLightedTorchs = 2;
         saves.gameData.curLightIndexs = "1|3|";
         saves.gameData.roomLightState = 2;
         saves.Save();
 
         TapOnTitle("ContinueGameBtn");
-        Host.Step();
-        Host.Step();
+        Host.Run(0.5f);
 
         Assert.Equal("Main", Host.ActiveScene);
         Assert.NotNull(GameObject.Find("[RoomManager]/room5(Clone)"));
-        Assert.Equal(new Vector3(3, 0, 0), Hero.Instance.transform.position);
+        Assert.Equal(new Vector3(3, -6.45f, 0), Hero.Instance.transform.position);   // standing where saved
         Assert.Equal(-1, Hero.Instance.transform.localScale.x);
         Assert.True(Hero.Instance.CanMove);
         Assert.Equal(new[] { Item.项链, Item.宝石4 }, ArchiveManager.JewelList);
