@@ -267,6 +267,9 @@ public class AudioManager : MonoBehaviour
         EventCenter.RemoveListener(EventType.AUDIO_AUTODOOR_PLAY, PlayDoorSound);
         EventCenter.RemoveListener(EventType.AUDIO_ENGERY_GET, PlayGetEngerySound);
         EventCenter.RemoveListener(EventType.AUDIO_ENTS_DEAD, PlayEntDeadSound);
+        EventCenter.RemoveListener(EventType.AUDIO_GET_ITEM, PlayGetItemSound);
+        EventCenter.RemoveListener(EventType.AUDIO_GAME_OVER, PlayGameOverSound);
+        EventCenter.RemoveListener<bool>(EventType.FADE_SOUND_ONLOAD, ChangeSoundOnLoad);
     }
 
 

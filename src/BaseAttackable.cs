@@ -18,6 +18,7 @@ public abstract class BaseAttackable : MonoBehaviour
                 if (Hero.Instance.IsAttacking)
                 {
                     CanBeAttack = true;
+                    hasAttacked = true;
                     OnHeroAttack();
                 }
             }
@@ -32,7 +33,8 @@ public abstract class BaseAttackable : MonoBehaviour
                 if (Hero.Instance.IsAttacking)
                 {
                     // Ents objects also take a hit from an attack that starts while the collider
-                    // is already overlapping, but only once for the whole life of the object.
+                    // is already overlapping, but only once for the whole life of the object, and
+                    // not after a hit on entering.
                     if (GetComponent<Ents>() != null && !hasAttacked)
                     {
                         hasAttacked = true;

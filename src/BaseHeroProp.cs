@@ -62,6 +62,8 @@ public abstract class BaseHeroProp : MonoBehaviour, ICollectable
                 // on the pickup are not carried over; that copy's Start sees the "Player" tag and
                 // runs PlayerInit.
                 Hero.Instance.gameObject.AddComponent(GetType());
+                // Destroy 要到帧末才生效，同一帧后面的物理步不能再交一次
+                canFollowPlayer = false;
                 Destroy(gameObject);
             }
         }

@@ -113,8 +113,9 @@ public class Bat : BaseAttackable, IDamage
 
     protected override void OnHeroAttack()
     {
-        // The bat can only be hurt once its dive has reached the hero's height.
-        if (canDead)
+        // The bat can only be hurt once its dive has reached the hero's height, and not again while
+        // it dies.
+        if (canDead && Hp > 0)
         {
             Hero.Instance.PlayHitPar();
             Damage(Hero.Instance.Aggressivity);

@@ -183,7 +183,7 @@ public class CameraController : MonoBehaviour
         yield return new WaitForSeconds(cameraEndWaitTime);
         Tweener tw = this.transform.DOMove(recordPos, cameraEndBackTime);
         tw.SetEase(Ease.Linear);
-        this.transform.DOMove(recordPos, cameraEndBackTime).OnComplete(() =>
+        tw.OnComplete(() =>
         {
             Hero.Instance.FreezeAct(false);
             FindObjectOfType<HeroCtrlPanel>().VisibleControlBtns(true);

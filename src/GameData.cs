@@ -59,7 +59,7 @@ public class GameData
     //根据玩家操作，修改相应场景火炬数据
     public void SetJsonModelData(string roomName, string configJson)
     {
-        if (!JsonModelData.Contains(roomName))
+        if (!("|" + JsonModelData).Contains("|" + roomName + "+"))
         {
             JsonModelData += roomName + "+" + configJson + "|";
         }
@@ -76,8 +76,9 @@ public class GameData
                     string[] tempData = roomDatas[i].Split('+');
                     if (tempData[0] == roomName)
                     {
-                        result = temp.Replace(tempData[1], configJson);
+                        tempData[1] = configJson;
                     }
+                    result += tempData[0] + "+" + tempData[1] + "|";
                 }
             }
             JsonModelData = result;

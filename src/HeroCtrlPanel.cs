@@ -168,6 +168,9 @@ public class HeroCtrlPanel : PanelBase {
         //移除事件监听
         EventCenter.RemoveListener(EventType.HERO_HURT, OnHeroHurt);
         EventCenter.RemoveListener(EventType.HERO_RECOVERY_HP, OnHeroRecoveryHP);
+        EventCenter.RemoveListener(EventType.BUBBLE_DISPLAY_FIRE, OnBubbleDiplayFire);
+        EventCenter.RemoveListener(EventType.BUBBLE_DISPLAY_HAND, OnBubbleDisplayHand);
+        EventCenter.RemoveListener(EventType.BUBBLE_HIDE, OnBubbleHide);
 
         DOTween.Kill(myTweener);
         DOTween.Kill(textTweener);

@@ -53,6 +53,7 @@ public class PicturePanel : MonoBehaviour
 
                 // Clicking an unlocked slot opens its full picture with its caption. Locked slots
                 // have all of their click listeners removed.
+                bt_Zoom.onClick.RemoveAllListeners();
                 bt_Zoom.onClick.AddListener(() =>
                 {
                     DisplayBigImage(thing.Picture, thing.PictureDis);

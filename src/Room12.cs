@@ -107,8 +107,11 @@ public class Room12 : BaseRoom
         if(configJson["Ents5"]) {
             EntsHatchery5.Born();
         }
+        Switch6.Status = configJson["Switch6"];
+        if(configJson["Ents6"]) {
+            EntsHatchery6.Born();
+        }
 
-        // The same per-index restore continues for groups 7 through 10.
         Switch7.Status = configJson["Switch7"];
         if(configJson["Ents7"]) {
             EntsHatchery7.Born();

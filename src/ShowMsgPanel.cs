@@ -86,8 +86,8 @@ public class ShowMsgPanel : PanelBase
     }
 
     /// <summary>
-    /// Returns the next entry and wraps to the first after the end. After a Reset, Current is read
-    /// without MoveNext, so the returned value depends on how the enumerator handles that.
+    /// Returns the next entry and wraps to the first after the end. An empty list gives a blank
+    /// entry with id 0.
     /// </summary>
     private WaitText GetUnUsedNext()     
     {
@@ -101,10 +101,13 @@ public class ShowMsgPanel : PanelBase
             else
             {
                 waitTextEnum.Reset();
-                GetUnUsedNext();
+                if (waitTextEnum.MoveNext())
+                {
+                    wt = (WaitText)waitTextEnum.Current;
+                }
             }
         }
-        return (wt.id == 0) ? (WaitText)waitTextEnum.Current : wt;
+        return wt;
 
     }
 }

@@ -88,7 +88,7 @@ public class ItemTests : GameTest
     public void LightingRoom4sTorchPlaysItsFrescoWithTheHeroFrozenThenGivesControlBack()
     {
         Hero hero = Play();
-        Room("room9"); // another fresco room, its torch unlit: it must stay out of room4's fresco
+        BaseRoom room9 = Room("room9"); // another fresco room, its torch unlit: it must stay out of room4's fresco
         Torch torch = Near<Torch>(Room("room4"), "Torch");
         var camera = Find<CameraController>("Main Camera");
         LightTorch(torch);
@@ -112,6 +112,15 @@ public class ItemTests : GameTest
         Assert.Equal(hero.transform.position.x, camera.transform.position.x, 0);
         Assert.Equal(new[] { ThingManager.壁画.壁画1 }, ArchiveManager.PictureList);
         Assert.Equal("0-", GameDataManager.Instance.gameData.PictureData);
+
+        // a fresco with no captions still pans and gives control back
+        room9.frescoProperty.myTextPros.waitTexts = new WaitText[0];
+        Host.Untouch(Body, torch.GetComponent<Collider2D>());
+        LightTorch(Near<Torch>(room9, "Torch"));
+        Host.Step();
+        Assert.False(camera.FollowHero);
+        RunUntil(() => camera.FollowHero && !msg.gameObject.activeSelf, 5);
+        Assert.True(hero.CanMove);
     }
 
     [Fact]
@@ -172,7 +181,8 @@ public class ItemTests : GameTest
         Host.Touch(collector, stone.GetComponent<Collider2D>());
         Host.Run(0.1f);
         Assert.True(Vector3.Distance(stone.position, collector.transform.position) < far - 0.2f);
-        RunUntil(() => !stone, 1);
+        Host.Step(0.25f);                                 // a slow frame: several physics steps
+        Assert.False(stone);
         Host.Step();
         Assert.Equal(20, GameMainData.lastSavedLightRadius);
         Assert.Equal(120, Dark.GetVector("_HeroLight").z);

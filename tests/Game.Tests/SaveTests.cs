@@ -54,6 +54,12 @@ public class SaveTests : GameTest
 
         data.SetJsonModelData("room3", "{\"Torch\":true,\"Story\":false}");
         Assert.Equal("room3+{\"Torch\":true,\"Story\":false}|room2+{\"Torch\":true}|", data.JsonModelData);
+
+        // a name inside another room's name, and two rooms holding the same text
+        data.SetJsonModelData("room12", "{\"Torch\":true}");
+        data.SetJsonModelData("room1", "{\"Vines1\":true}");
+        data.SetJsonModelData("room12", "{\"Torch\":false}");
+        Assert.Equal("room3+{\"Torch\":true,\"Story\":false}|room2+{\"Torch\":true}|room12+{\"Torch\":false}|room1+{\"Vines1\":true}|", data.JsonModelData);
     }
 
     [Fact]

@@ -309,6 +309,12 @@ public class WorldTests : GameTest
         RunUntil(() => hero.Hp < 100, 1);
         Assert.Equal("attack", Clip(ents));
         Assert.Equal(50, hero.Hp);
+
+        // room12 restores each group's switch and hatched ents from its config
+        RoomConfig.GetConfig("room12")["Switch6"] = true;
+        RoomConfig.GetConfig("room12")["Ents6"] = true;
+        var big = (Room12)Room("room12");
+        Assert.True(big.Switch6.Status && big.Ents6.gameObject.activeSelf);
     }
 
     Collider2D inRoom;
