@@ -191,13 +191,15 @@ public class HeroCtrlPanel : PanelBase {
     void OnBubbleDiplayFire() {
         if (aBtn != null && xBtn != null && fBtn != null) {
             xBtn.gameObject.SetActive(false);
+            if (myTweener != null)
+                myTweener.Kill();
             // Until the first bubble has been shown, the fire hint pulses the attack button;
             // afterwards it swaps to the interact button.
             if (!GameMainData.areadyShowedFirstBubble) {
                 aBtn.gameObject.SetActive(true);
                 fBtn.gameObject.SetActive(false);
                  // The pulse loops forever (-1) between normal size and fadeScale; it runs until
-                 // OnBubbleHide kills myTweener.
+                 // OnBubbleHide or the next hint kills myTweener.
                  myTweener = aBtn.image.transform.DOScale(fadeScale, scaleFadeDuration).SetLoops(-1,LoopType.Yoyo); 
             }
             else {
@@ -214,8 +216,9 @@ public class HeroCtrlPanel : PanelBase {
             aBtn.gameObject.SetActive(false);
             xBtn.gameObject.SetActive(true);
 
-            // myTweener is overwritten, so only the most recent pulse can be killed from
-            // OnBubbleHide.
+            // The previous pulse is killed before myTweener is overwritten, so only one button pulses.
+            if (myTweener != null)
+                myTweener.Kill();
             myTweener = xBtn.image.transform.DOScale(fadeScale,scaleFadeDuration).SetLoops(-1,LoopType.Yoyo);
         }
     }
