@@ -112,6 +112,7 @@ public class Room12 : BaseRoom
             EntsHatchery6.Born();
         }
 
+        // The same per-index restore continues for groups 7 through 10.
         Switch7.Status = configJson["Switch7"];
         if(configJson["Ents7"]) {
             EntsHatchery7.Born();
