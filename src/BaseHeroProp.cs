@@ -71,12 +71,12 @@ public abstract class BaseHeroProp : MonoBehaviour, ICollectable
 
     protected abstract void PlayerInit();
 
-    public void Collect(CollectManager packageManager)
+    public void Collect(CollectManager manager)
     {
         // Collect assumes Start already ran with the "Collectable" tag; otherwise idle is null
         // here.
         idle.Kill();
-        heroTF = packageManager.transform;
+        heroTF = manager.transform;
         canFollowPlayer = true;
         onHeroGetProp?.Invoke();
     }

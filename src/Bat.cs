@@ -20,8 +20,8 @@ public class Bat : BaseAttackable, IDamage
     public OnDestory onDestory;
     public UnityArmatureComponent dbAnimCom;
     private bool startMoveOut;
-    private Vector3 tempPos;
-    private bool b;
+    private Vector3 exitPos;
+    private bool reachedHeroHeight;
     private bool canDead;
     private void Awake()
     {
@@ -33,16 +33,16 @@ public class Bat : BaseAttackable, IDamage
     {
         if (attack)
         {
-            if (!b)
+            if (!reachedHeroHeight)
             {
                 FaceToHero();
                 if (Vector3.Distance(transform.position, movePos) < 1)
                 {
-                    b = true;
+                    reachedHeroHeight = true;
                     canDead = true;
                     // Once the dive reaches the hero's height, the exit target is 50 units further
                     // on, in the direction the bat is facing.
-                    tempPos = new Vector3(transform.position.x + (-transform.localScale.x) * 50f, transform.position.y, transform.position.z);
+                    exitPos = new Vector3(transform.position.x + (-transform.localScale.x) * 50f, transform.position.y, transform.position.z);
                 }
                 else
                 {
@@ -53,7 +53,7 @@ public class Bat : BaseAttackable, IDamage
             }
             else
             {
-                transform.DOMove(tempPos, Vector3.Distance(transform.position, tempPos) * lerpScale);
+                transform.DOMove(exitPos, Vector3.Distance(transform.position, exitPos) * lerpScale);
             }
         }
         else if (startMoveOut)

@@ -20,7 +20,7 @@ public class CameraController : MonoBehaviour
     private bool isClickDoor;//当办公室门的时候
 
     private CameraMovePros[] curMovePros;
-    private IEnumerator g;
+    private IEnumerator moveProsEnum;
     private ShowMsgPanel msgPanel;
 
     private void Start()
@@ -58,7 +58,7 @@ public class CameraController : MonoBehaviour
             property.myPros[i].id = i + 1;
         }
 
-        g = property.myPros.GetEnumerator();
+        moveProsEnum = property.myPros.GetEnumerator();
         curMovePros = property.myPros;
 
         PanelManager.Instance.Open(PanelName.ShowMsgPanel, property.myTextPros);
@@ -104,20 +104,20 @@ public class CameraController : MonoBehaviour
     private CameraMovePros GetUnUsedNext()
     {
         CameraMovePros cameraMovePros = new CameraMovePros();
-        if (g != null)
+        if (moveProsEnum != null)
         {
-            if (g.MoveNext())
+            if (moveProsEnum.MoveNext())
             {
-                cameraMovePros = (CameraMovePros)g.Current;
+                cameraMovePros = (CameraMovePros)moveProsEnum.Current;
             }
             else
             {
-                g.Reset();
+                moveProsEnum.Reset();
                 GetUnUsedNext();
             }
         }
 
-        return cameraMovePros.id == 0 ? (CameraMovePros)g.Current : cameraMovePros;
+        return cameraMovePros.id == 0 ? (CameraMovePros)moveProsEnum.Current : cameraMovePros;
     }
 
     private void CameraMove()

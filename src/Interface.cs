@@ -75,7 +75,7 @@ public interface ICollectable
     /// <summary>
     /// 开始收集
     /// </summary>
-    void Collect(CollectManager packageManager);
+    void Collect(CollectManager manager);
 }
 /// <summary>
 /// 受伤物体接口

@@ -14,10 +14,10 @@ public class MonsterPatrolCheck : MonoBehaviour
             if (Mathf.Abs(transform.position.y - collision.transform.position.y) < 0.7f)
             {
                 // Expects this check area to be a direct child of an Ents.
-                Ents Mer = transform.parent.GetComponent<Ents>();
-                if (Mer != null)
+                Ents ents = transform.parent.GetComponent<Ents>();
+                if (ents != null)
                 {
-                    Mer.isChasing = true; // 巡逻者发现玩家
+                    ents.isChasing = true; // 巡逻者发现玩家
                 }
             }
         }
