@@ -25,7 +25,6 @@ public abstract class BaseRoom : MonoBehaviour
 
     public virtual void OnUpdatePos(string roomName, Vector3 torchPos)
     {
-        Vector3 lastSavedPos = gameDataManager.gameData.GetPos;
         // The w component carries the hero's facing from localScale.x; the position comes from the
         // torch, not the hero.
         Vector4 pos = new Vector4(torchPos.x, torchPos.y, Hero.Instance.transform.position.z, Hero.Instance.transform.localScale.x);

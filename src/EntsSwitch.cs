@@ -22,7 +22,7 @@ public class EntsSwitch : MonoBehaviour
             _status = value;
             if (value)
             {
-                GetComponent<SpriteRenderer>().sprite = onSprite; ;
+                GetComponent<SpriteRenderer>().sprite = onSprite;
             }
             else
             {

@@ -65,8 +65,7 @@ public class GameData
         }
         else
         {
-            string temp = JsonModelData;
-            string[] roomDatas = temp.Split('|');
+            string[] roomDatas = JsonModelData.Split('|');
             string result = string.Empty;
             for (int i = 0; i < roomDatas.Length; i++)
             {

@@ -74,8 +74,6 @@ public class MapPanel : PanelBase
         // Every mask is moved to (1,1), the hidden state; SetMapMaskPos only reveals masks still
         // at exactly (1,1).
         for (int i = 0; i < myMaskNames.Length; i++) { 
-        Vector2 offsetPos=    bgMask.material.GetTextureOffset(myMaskNames[i]);
-
         bgMask.material.SetTextureOffset(myMaskNames[i], Vector2.one);
         } 
         

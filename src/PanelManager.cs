@@ -120,7 +120,6 @@ public class PanelManager : BaseManager<PanelManager>
     public T OpenAndGetPanel<T>(PanelName name, object param) 
     {
         T value;
-        value = default;
 
         if (panelDic.ContainsKey(name))
         {

@@ -28,8 +28,7 @@ public class ResourcesManager : MonoBehaviour
     /// </summary>
     public GameObject LoadPrefab(string path,string name)
     {
-        string path1 = path + "/" + name;
-        return Resources.Load(path1) as GameObject;
+        return Resources.Load(path + "/" + name) as GameObject;
     }
 
 }

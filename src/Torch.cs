@@ -82,11 +82,10 @@ public class Torch : MonoBehaviour, IInteractive
             if (effectControl != null)
             {
                 Color c = effectControl.GetComponent<ParticleSystem>().startColor;
-                float a = c.a;
                 effectControl.GetComponent<ParticleSystem>().startColor = new Color(c.r, c.g, c.b, 0);
                 effectControl.gameObject.SetActive(true);
                 // The light fades back up to its own original alpha instead of 1.
-                effectControl.StartChange(a, 5);
+                effectControl.StartChange(c.a, 5);
             }
         }
         box.size = bigSize;
