@@ -82,7 +82,7 @@ public static class ArchiveManager
             case ThingManager.宝石类型.黄宝石:
                 for (int i = 0; i < count; i++)
                 {
-                    ThingManager.重要物品 temp = (ThingManager.重要物品)(i + 1);
+                    ThingManager.重要物品 temp = ThingManager.重要物品.宝石1 + i;
                     if (!JewelList.Contains(temp))
                     {
                         return false;
@@ -92,7 +92,7 @@ public static class ArchiveManager
             case ThingManager.宝石类型.绿宝石:
                 for (int i = 0; i < count; i++)
                 {
-                    ThingManager.重要物品 temp = (ThingManager.重要物品)(i + 4);
+                    ThingManager.重要物品 temp = ThingManager.重要物品.宝石4 + i;
                     if (!JewelList.Contains(temp))
                     {
                         return false;
@@ -102,7 +102,7 @@ public static class ArchiveManager
             case ThingManager.宝石类型.红宝石:
                 for (int i = 0; i < count; i++)
                 {
-                    ThingManager.重要物品 temp = (ThingManager.重要物品)(i + 7);
+                    ThingManager.重要物品 temp = ThingManager.重要物品.宝石7 + i;
                     if (!JewelList.Contains(temp))
                     {
                         return false;
@@ -112,7 +112,7 @@ public static class ArchiveManager
             case ThingManager.宝石类型.蓝宝石:
                 for (int i = 0; i < count; i++)
                 {
-                    ThingManager.重要物品 temp = (ThingManager.重要物品)(i + 10);
+                    ThingManager.重要物品 temp = ThingManager.重要物品.宝石10 + i;
                     if (!JewelList.Contains(temp))
                     {
                         return false;
@@ -122,7 +122,7 @@ public static class ArchiveManager
             case ThingManager.宝石类型.橙宝石:
                 for (int i = 0; i < count; i++)
                 {
-                    ThingManager.重要物品 temp = (ThingManager.重要物品)(i + 13);
+                    ThingManager.重要物品 temp = ThingManager.重要物品.宝石13 + i;
                     if (!JewelList.Contains(temp))
                     {
                         return false;

@@ -68,7 +68,7 @@ public class StoneDoor : MonoBehaviour
                 case StoneDoorType.Yellow:
                     // The door opens only when the yellow fragment ids checked by
                     // GetSpecifyNumberGem are all held.
-                    if (ArchiveManager.GetSpecifyNumberGem(ThingManager.宝石类型.黄宝石, 3))
+                    if (ArchiveManager.GetSpecifyNumberGem(ThingManager.宝石类型.黄宝石, Total_Crystal_Num))
                     {
                         StartOpenDoor();
                     }
@@ -78,7 +78,7 @@ public class StoneDoor : MonoBehaviour
                     }
                     break;
                 case StoneDoorType.Red:
-                    if (ArchiveManager.GetSpecifyNumberGem(ThingManager.宝石类型.红宝石, 3))
+                    if (ArchiveManager.GetSpecifyNumberGem(ThingManager.宝石类型.红宝石, Total_Crystal_Num))
                     {
                         StartOpenDoor();
                     }

@@ -21,8 +21,8 @@ public class ThingPanel : MonoBehaviour
 
         for (int i = 0; i < jewelsTF.childCount; i++)
         {
-            // Child i stands for 重要物品 value i + 1, so the first child is enum value 1, not 0.
-            if (ArchiveManager.JewelList.Contains((ThingManager.重要物品)(i + 1)))
+            // Child i stands for 重要物品.宝石1 + i, so the first child is the first gem piece, not 项链.
+            if (ArchiveManager.JewelList.Contains(ThingManager.重要物品.宝石1 + i))
             {
                 // The animation plays only the first time a collected jewel is shown. Later
                 // showings keep the animator disabled.
